@@ -1,0 +1,15 @@
+using Microsoft.AspNetCore.Http;
+using System.ComponentModel.DataAnnotations;
+
+namespace Web.Models.API.Agreements;
+
+public class AgreementUpdateVM
+{
+    public int Id { get; set; }
+    public string Title { get; set; } = null!;
+    public string? Description { get; set; }
+    public AgreementType Type { get; set; }
+    public long StartDate { get; set; }
+    public long EndDate { get; set; }
+    public List<IFormFile> Files { get; set; }
+}

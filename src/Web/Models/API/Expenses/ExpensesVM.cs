@@ -1,0 +1,15 @@
+namespace Web.Models.API.Expenses;
+
+public class ExpensesVM
+{
+    public int Id { get; set; }
+    public ExpensesType Type { get; set; }
+    public ExpensesStatus Status { get; set; }
+    public long UpdateTime { get; set; }
+    public long CreateTime { get; set; }
+    public long StartDate { get; set; }
+    public decimal Value { get; set; }
+    public string? AccountNumber { get; set; }
+    public string? Comment { get; set; }
+    public List<string> FileNames { get; set; } = new List<string>();
+}

@@ -1,0 +1,16 @@
+namespace Web.Models.API.Users;
+
+public class UserVM
+{
+    public int Id { get; set; }
+
+    public string? FirstName { get; set; }
+
+    public string? LastName { get; set; }
+
+    public string? Email { get; set; }
+
+    public string? PhoneNumber { get; set; }
+
+    public string? Password { get; set; }
+}

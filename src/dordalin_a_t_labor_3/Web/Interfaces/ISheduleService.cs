@@ -1,0 +1,8 @@
+namespace Web.Interfaces
+{
+    public interface ISheduleService
+    {
+        Task SetRentReminder(string email, string subject, string message);
+        Task AutogenerateTenantInvoice(int flatId);
+    }
+}
