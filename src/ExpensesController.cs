@@ -2,7 +2,7 @@ using AutoMapper;
 using BLL.DTO.Expenses;
 using BLL.Interfaces;
 using Microsoft.AspNetCore.Authorization;
-using Microsoft.AspNetCore.Hosting;
+using IHostingEnvironment = Microsoft.AspNetCore.Hosting.IHostingEnvironment;
 using Microsoft.AspNetCore.Mvc;
 using Web.Helpers;
 using Web.Interfaces;

@@ -30,12 +30,12 @@ public static class QuartzServicesUtilities
             {"quartz.jobStore.type", "Quartz.Impl.AdoJobStore.JobStoreTX, Quartz" },
             {"quartz.jobStore.driverDelegateType", "Quartz.Impl.AdoJobStore.StdAdoDelegate, Quartz" },
             {"quartz.jobStore.dataSource", "myDs" },
-            {"quartz.dataSource.myDs.provider", "SqlServer" },
+            {"quartz.dataSource.myDs.provider", "Npgsql" },
             {"quartz.jobStore.tablePrefix", "QRTZ_" },
-            {"quartz.dataSource.myDs.connectionString", "Data Source=db.example;Initial Catalog=app_test;Integrated Security=False;User ID=app_user;Password=<password>;Connect Timeout=15;Encrypt=False;TrustServerCertificate=True;ApplicationIntent=ReadWrite;MultiSubnetFailover=False;MultipleActiveResultSets=True;" },
         };
         services.AddSingleton(provider =>
         {
+            config["quartz.dataSource.myDs.connectionString"] = provider.GetRequiredService<IConfiguration>().GetConnectionString("DefaultConnection");
             var schedulerFactory = new StdSchedulerFactory(config);
             var scheduler = schedulerFactory.GetScheduler().GetAwaiter().GetResult();
 

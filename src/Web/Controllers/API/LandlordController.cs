@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Web.Helpers;
 using Web.Interfaces;
-using Web.Models.API.Flat;
 using Web.Models.API.Inspection;
 using Web.Models.API.Landlords;
 using Web.Models.API.Meter;

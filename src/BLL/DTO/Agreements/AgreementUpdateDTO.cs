@@ -1,0 +1,7 @@
+namespace BLL.DTO.Agreements;
+
+public class AgreementUpdateDTO
+{
+    public DateTime StartDate { get; set; }
+    public DateTime EndDate { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace BLL.DTO.Documents;
+
+public class DocumentCreateDTO
+{
+}

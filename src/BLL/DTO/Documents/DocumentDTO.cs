@@ -1,0 +1,6 @@
+namespace BLL.DTO.Documents;
+
+public class DocumentDTO
+{
+    public DateTime CreateTime { get; set; }
+}

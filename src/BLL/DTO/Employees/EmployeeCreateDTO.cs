@@ -1,0 +1,6 @@
+namespace BLL.DTO.Employees;
+
+public class EmployeeCreateDTO
+{
+    public string PasswordHash { get; set; }
+}

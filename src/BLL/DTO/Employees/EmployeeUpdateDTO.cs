@@ -1,0 +1,5 @@
+namespace BLL.DTO.Employees;
+
+public class EmployeeUpdateDTO
+{
+}

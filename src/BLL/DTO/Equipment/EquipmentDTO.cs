@@ -1,0 +1,6 @@
+namespace BLL.DTO.Equipment;
+
+public class EquipmentDTO
+{
+    public DateTime CreateTime { get; set; }
+}

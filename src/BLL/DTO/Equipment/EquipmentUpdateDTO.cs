@@ -1,0 +1,5 @@
+namespace BLL.DTO.Equipment;
+
+public class EquipmentUpdateDTO
+{
+}

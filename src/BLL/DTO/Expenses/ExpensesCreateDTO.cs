@@ -1,0 +1,12 @@
+namespace BLL.DTO.Expenses;
+
+public class ExpensesCreateDTO
+{
+    public ExpensesType Type { get; set; }
+    public ExpensesStatus Status { get; set; }
+    public decimal Value { get; set; }
+    public string? AccountNumber { get; set; }
+    public string? Comment { get; set; }
+    public DateTime StartDate { get; set; }
+    public int FlatId { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace BLL.DTO.Expenses;
+
+public class ExpensesNotifyDTO
+{
+    public int expensesId { get; set; }
+}

@@ -1,0 +1,8 @@
+namespace BLL.DTO.Inspection;
+
+public class InspectionDTO
+{
+    public int Id { get; set; }
+    public DateTime CreateTime { get; set; }
+    public int FlatId { get; set; }
+}

@@ -1,0 +1,12 @@
+namespace BLL.DTO.Invoices;
+
+public class InvoiceUpdateDTO
+{
+    public int Id { get; set; }
+    public InvoiceStatus Status { get; set; }
+    public string Title { get; set; }
+    public string? Description { get; set; }
+    public decimal Value { get; set; }
+    public string? Comment { get; set; }
+    public DateTime EndTime { get; set; }
+}

@@ -1,0 +1,14 @@
+using Common.Enums;
+
+namespace BLL.DTO.Tenant;
+
+public class TenantUpdateDTO
+{
+    public int Id { get; set; }
+    public string? FirstName { get; set; }
+    public string? LastName { get; set; }
+    public string? PhoneNumber { get; set; }
+    public UserStatus Status { get; set; }
+    public string Email { get; set; }
+    public string? Comment { get; set; }
+}

@@ -1,0 +1,11 @@
+namespace BLL.DTO.Users;
+
+public class UserUpdateDTO
+{
+    public int Id { get; set; }
+    public string? FirstName { get; set; }
+    public string? LastName { get; set; }
+    public string? Email { get; set; }
+    public string? PhoneNumber { get; set; }
+    public string? Password { get; set; }
+}

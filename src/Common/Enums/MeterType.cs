@@ -1,0 +1,9 @@
+namespace Common.Enums;
+
+public enum MeterType
+{
+    Electricity,
+    Water,
+    Gas,
+    Heating
+}

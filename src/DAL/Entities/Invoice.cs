@@ -1,0 +1,13 @@
+using Common.Enums;
+
+namespace DAL.Entities;
+
+public class Invoice : FlatEntity
+{
+    public InvoiceStatus Status { get; set; }
+    public string Title { get; set; }
+    public string? Description { get; set; }
+    public decimal Value { get; set; }
+    public string? Comment { get; set; }
+    public DateTime EndTime { get; set; }
+}

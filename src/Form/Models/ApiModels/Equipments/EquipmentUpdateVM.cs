@@ -1,0 +1,5 @@
+namespace Web.Models.API.Equipments;
+
+public class EquipmentUpdateVM
+{
+}

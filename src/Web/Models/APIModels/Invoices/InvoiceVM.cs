@@ -1,0 +1,14 @@
+namespace Web.Models.API.Invoices;
+
+public class InvoiceVM
+{
+    public int Id { get; set; }
+    public InvoiceStatus Status { get; set; }
+    public string Title { get; set; } = null!;
+    public string? Description { get; set; }
+    public decimal Value { get; set; }
+    public string? Comment { get; set; }
+    public long EndTime { get; set; }
+    public long CreateTime { get; set; }
+    public List<string> FileNames { get; set; } = new List<string>();
+}
