@@ -59,6 +59,15 @@ public class ApiFactory : WebApplicationFactory<Program>
     }
 
     public Task<HttpClient> Admin() => LoginAs(AdminEmail, AdminPassword);
+
+    // Creates a tenant or landlord ("Tenant" / "Landlord") and returns its id.
+    public static async Task<int> CreateUser(HttpClient admin, string kind, string email, string password = "secret-pass")
+    {
+        var response = await admin.PostAsJsonAsync($"/api/{kind}/Create", new { email, password, firstName = "F", lastName = "L", status = 0 });
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        var all = await admin.GetFromJsonAsync<JsonElement[]>($"/api/{kind}/GetAll");
+        return all!.Single(u => u.GetProperty("email").GetString() == email).GetProperty("id").GetInt32();
+    }
 }
 
 [CollectionDefinition("api")]
