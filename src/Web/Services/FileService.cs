@@ -20,7 +20,7 @@ public class FileService : IFileService
         }
 
         var relativePath = baseName + id.ToString();
-        var test = $"{_environment.ContentRootPath}App_Data{relativePath}";
+        var test = $"{_environment.ContentRootPath}/App_Data{relativePath}";
         var uploads = Path.Combine(test);
 
         if (!Directory.Exists(uploads))
@@ -53,7 +53,7 @@ public class FileService : IFileService
     public List<string> GetFileNames(int id, string baseName)
     {
         var relativePath = baseName + id.ToString();
-        var test = $"{_environment.ContentRootPath}App_Data{relativePath}";
+        var test = $"{_environment.ContentRootPath}/App_Data{relativePath}";
         var uploads = Path.Combine(test);
 
         var files = new List<string>();
@@ -73,7 +73,7 @@ public class FileService : IFileService
 
     public async Task<string> CreateZipFile(int id, string baseName)
     {
-        var relativeFilesPath = $"{_environment.ContentRootPath}App_Data/{baseName}/{id}";
+        var relativeFilesPath = $"{_environment.ContentRootPath}/App_Data/{baseName}/{id}";
         var directoryPathFiles = Path.Combine(relativeFilesPath);
 
         if (!Directory.Exists(directoryPathFiles) || !Directory.GetFiles(directoryPathFiles).Any())
