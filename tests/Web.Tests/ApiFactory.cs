@@ -1,5 +1,7 @@
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Npgsql;
 using System.Net;
 using System.Net.Http.Headers;
@@ -42,6 +44,18 @@ public class ApiFactory : WebApplicationFactory<Program>
         builder.UseSetting("EmailSettings:PrimaryPort", _smtpPort.ToString());
     }
 
+    // The database is new for each run, so are the files stored with its records.
+    protected override IHost CreateHost(IHostBuilder builder)
+    {
+        var host = base.CreateHost(builder);
+        var appData = Path.Combine(host.Services.GetRequiredService<IWebHostEnvironment>().ContentRootPath, "App_Data");
+        if (Directory.Exists(appData))
+        {
+            Directory.Delete(appData, true);
+        }
+        return host;
+    }
+
     protected override void Dispose(bool disposing)
     {
         _smtpStop.Cancel();
@@ -68,6 +82,39 @@ public class ApiFactory : WebApplicationFactory<Program>
         var all = await admin.GetFromJsonAsync<JsonElement[]>($"/api/{kind}/GetAll");
         return all!.Single(u => u.GetProperty("email").GetString() == email).GetProperty("id").GetInt32();
     }
+
+    public static async Task<int> CreateFlat(HttpClient admin, string title, int? landlordId = null)
+    {
+        var flat = new { title, city = "Warsaw", street = "Long", building = "1", postcode = "00-001", price = 2500, yearBuilt = 946684800, landlordId };
+        Assert.Equal(HttpStatusCode.OK, (await admin.PostAsJsonAsync("/api/Flat/Create", flat)).StatusCode);
+        var all = await admin.GetFromJsonAsync<JsonElement[]>("/api/Flat/GetAll");
+        return all!.Single(f => f.GetProperty("title").GetString() == title).GetProperty("id").GetInt32();
+    }
+
+    // A multipart form of the fields' properties, with one "Files" part for each file name (its content is "content of <name>").
+    public static MultipartFormDataContent Form(object fields, params string[] fileNames)
+    {
+        var form = new MultipartFormDataContent();
+        foreach (var property in fields.GetType().GetProperties())
+        {
+            form.Add(new StringContent(Convert.ToString(property.GetValue(fields), System.Globalization.CultureInfo.InvariantCulture)!), property.Name);
+        }
+        foreach (var name in fileNames)
+        {
+            form.Add(new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes("content of " + name)), "Files", name);
+        }
+        return form;
+    }
+
+    public static async Task<int> CreateContract(HttpClient admin, int flatId, int tenantId, int employeeId, DateTime start, DateTime end, decimal rentPrice, params string[] fileNames)
+    {
+        var fields = new { Status = "Active", StartDate = new DateTimeOffset(start).ToUnixTimeSeconds(), EndDate = new DateTimeOffset(end).ToUnixTimeSeconds(), RentPrice = rentPrice, HGMTFee = 100, FlatId = flatId, TenantId = tenantId, EmployeeId = employeeId };
+        Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("/api/RentalContract/Create", Form(fields, fileNames))).StatusCode);
+        var all = await admin.GetFromJsonAsync<JsonElement[]>($"/api/RentalContract/GetAllByFlatId?flatId={flatId}");
+        return all!.Max(c => c.GetProperty("id").GetInt32());
+    }
+
+    public static async Task<int> MyId(HttpClient client) => (await client.GetFromJsonAsync<JsonElement>("/api/User/GetProfile")).GetProperty("id").GetInt32();
 }
 
 [CollectionDefinition("api")]
