@@ -75,7 +75,7 @@ namespace Web.Controllers.API
         {
             var allExpensesDTOs = (await _expensesService.GetAllByFlatId(flatId)).ToList();
 
-            string reportName = "report-" + DateTime.UtcNow.ToShortDateString() + ".xlsx";
+            string reportName = "report-" + DateTime.UtcNow.ToString("yyyy-MM-dd") + ".xlsx";
             string url = String.Format("{0}://{1}/{2}", Request.Scheme, Request.Host, reportName);
             ExportDocsUtil.ExportOrdersToXLSX(allExpensesDTOs, _env.WebRootPath, reportName);
 
