@@ -40,7 +40,7 @@ namespace Web.Controllers.API
 
         [Authorize(Roles = "Admin, Employee")]
         [HttpGet("GetFile")]
-        [Produces("application/octet-stream")]
+        [Produces("application/octet-stream", "application/json")]
         [ProducesResponseType(typeof(FileContentResult), 200)]
         [ProducesResponseType(404)]
         [ProducesResponseType(403)]
