@@ -37,7 +37,7 @@ internal class SheduleService : ISheduleService
 
         var job = JobBuilder.Create<AutogenerateInvoiceJob>()
           .WithIdentity(Guid.NewGuid().ToString(), groupName)
-          .UsingJobData("flatId", flatId)
+          .UsingJobData("flatId", flatId.ToString())
           .Build();
 
         var tempName = Guid.NewGuid().ToString();
