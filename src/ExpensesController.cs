@@ -66,6 +66,7 @@ namespace Web.Controllers.API
             return Ok(expensesVM);
         }
 
+        [Authorize]
         [HttpGet("ExportOrdersToXLSX")]
         [Produces("application/json")]
         [ProducesResponseType(typeof(string), 200)]

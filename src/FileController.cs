@@ -57,6 +57,7 @@ namespace Web.Controllers.API
             }
         }
 
+        [Authorize(Roles = "Admin, Employee")]
         [HttpDelete("Delete")]
         [ProducesResponseType(200)]
         [ProducesResponseType(404)]

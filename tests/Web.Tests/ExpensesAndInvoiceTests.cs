@@ -55,6 +55,7 @@ public class ExpensesAndInvoiceTests(ApiFactory api)
         var first = await CreateExpense(admin, flatId, "Rent", "Active", 2500, DateTime.UtcNow, "rent.pdf");
         var second = await CreateExpense(admin, flatId, "Fees", "Active", 40, DateTime.UtcNow, "fees.pdf");
 
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.CreateClient().GetAsync($"/api/Expenses/ExportOrdersToXLSX?flatId={flatId}")).StatusCode);
         var url = await admin.GetFromJsonAsync<string>($"/api/Expenses/ExportOrdersToXLSX?flatId={flatId}");
         var file = await admin.GetByteArrayAsync(new Uri(url!).PathAndQuery);
 

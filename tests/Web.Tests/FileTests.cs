@@ -31,6 +31,7 @@ public class FileTests(ApiFactory api)
         }
         Assert.Equal("content of a.txt", await admin.GetStringAsync($"/api/File/GetFile?itemName=meters&fileName=a.txt&id={id}"));
 
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.CreateClient().DeleteAsync($"/api/File/Delete?itemName=meters&fileName=a.txt&id={id}")).StatusCode);
         Assert.Equal(HttpStatusCode.OK, (await admin.DeleteAsync($"/api/File/Delete?itemName=meters&fileName=a.txt&id={id}")).StatusCode);
         var meter = await admin.GetFromJsonAsync<JsonElement>($"/api/Meter/GetById?id={id}");
         Assert.Equal(["b.txt"], meter.GetProperty("fileNames").EnumerateArray().Select(n => n.GetString()));
