@@ -21,7 +21,8 @@ public class TenantAndLandlordTests(ApiFactory api)
         var created = await admin.GetFromJsonAsync<JsonElement>($"/api/{kind}/GetById?id={id}");
         Assert.Equal(role, created.GetProperty("role").GetInt32());
         Assert.InRange(created.GetProperty("createTime").GetInt64(), before - 5, before + 60);
-        await api.LoginAs(email, "secret-pass");
+        var login = await api.CreateClient().PostAsJsonAsync("/api/Guest/LoginEmail", new { email, password = "secret-pass" });
+        var refreshToken = (await login.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("refreshToken").GetString();
 
         var update = await admin.PutAsJsonAsync($"/api/{kind}/Update", new { id, email, firstName = "Changed", status = 0, comment = "c", accountNumber = "PL61" });
         Assert.Equal(HttpStatusCode.OK, update.StatusCode);
@@ -37,6 +38,7 @@ public class TenantAndLandlordTests(ApiFactory api)
         var refused = await api.CreateClient().PostAsJsonAsync("/api/Guest/LoginEmail", new { email, password = "secret-pass" });
         Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
         Assert.Equal(102, (await refused.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("code").GetInt32());
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.CreateClient().GetAsync("/api/Guest/UpdateAccessToken?refreshToken=" + Uri.EscapeDataString(refreshToken!))).StatusCode);
 
         await admin.PutAsync($"/api/{kind}/Block?id={id}&blocked=false", null);
         Assert.Equal(0, (await admin.GetFromJsonAsync<JsonElement>($"/api/{kind}/GetById?id={id}")).GetProperty("status").GetInt32());

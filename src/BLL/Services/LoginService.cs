@@ -40,7 +40,7 @@ public class LoginService : ILoginService
     public async Task<UserDTO?> VerifyRefreshToken(string refreshToken)
     {
         using var db = _contextFactory.CreateDbContext();
-        var user = await db.Users.FirstOrDefaultAsync(u => u.RefreshToken == refreshToken && u.RefreshTokenExpiryTime > DateTime.UtcNow);
+        var user = await db.Users.FirstOrDefaultAsync(u => u.RefreshToken == refreshToken && u.RefreshTokenExpiryTime > DateTime.UtcNow && u.Status != UserStatus.Blocked);
         return _mapper.Map<UserDTO?>(user);
     }
 
