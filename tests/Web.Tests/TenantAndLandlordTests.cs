@@ -1,3 +1,6 @@
+using DAL;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
@@ -61,6 +64,10 @@ public class TenantAndLandlordTests(ApiFactory api)
         Assert.DoesNotContain(tenants!, u => u.GetProperty("id").GetInt32() == landlordId);
         Assert.DoesNotContain(landlords!, u => u.GetProperty("id").GetInt32() == tenantId);
         Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/api/Tenant/GetById?id={landlordId}")).StatusCode);
+
+        // Both have the same password, yet each stored hash has a salt of its own.
+        using var db = api.Services.GetRequiredService<IDbContextFactory<AppDbContext>>().CreateDbContext();
+        Assert.Equal(2, db.Users.Where(u => u.Id == tenantId || u.Id == landlordId).Select(u => u.PasswordHash).Distinct().Count());
     }
 
     [Fact]

@@ -25,8 +25,8 @@ public class LoginService : ILoginService
     public async Task<UserDTO?> Login(string email, string password)
     {
         using var db = _contextFactory.CreateDbContext();
-        var passwordHash = PasswordHasher.Hash(password, _globalSalt);
-        var user = await db.Users.FirstOrDefaultAsync(u => u.Email == email && u.PasswordHash == passwordHash && u.Status != UserStatus.Blocked);
+        var users = await db.Users.Where(u => u.Email == email && u.Status != UserStatus.Blocked).ToListAsync();
+        var user = users.FirstOrDefault(u => PasswordHasher.Verify(password, _globalSalt, u.PasswordHash));
         return _mapper.Map<UserDTO?>(user);
     }
 
