@@ -58,6 +58,7 @@ var app = builder.Build();
 using (var db = app.Services.GetRequiredService<IDbContextFactory<AppDbContext>>().CreateDbContext())
 {
     db.Database.EnsureCreated();
+    db.Database.ExecuteSqlRaw("ALTER TABLE \"Users\" ADD COLUMN IF NOT EXISTS \"ResetPasswordHash\" text"); // a database made before the column
     db.Database.ExecuteSqlRaw(File.ReadAllText(Path.Combine(app.Environment.ContentRootPath, "DAL", "quartz_tables.sql")));
 
     var adminEmail = configuration["Admin:Email"]!;

@@ -34,7 +34,7 @@ public class MailAndScheduleTests(ApiFactory api)
     }
 
     [Fact]
-    public async Task Reset_password_mails_a_new_password_that_replaces_the_old_one()
+    public async Task Reset_password_mails_a_new_password_that_replaces_the_old_one_once_used()
     {
         var admin = await api.Admin();
         await ApiFactory.CreateUser(admin, "Tenant", "resetuser@hmgt.test");
@@ -44,6 +44,7 @@ public class MailAndScheduleTests(ApiFactory api)
         var mail = (await MailsTo("resetuser@hmgt.test", 1)).Single();
         Assert.Equal("New password", mail.Subject);
         var newPassword = Regex.Match(mail.HtmlBody, "new password is - (\\w+)").Groups[1].Value;
+        await api.LoginAs("resetuser@hmgt.test", "secret-pass"); // the old password stands until the mailed one is used
         await api.LoginAs("resetuser@hmgt.test", newPassword);
         Assert.Equal(HttpStatusCode.BadRequest, (await guest.PostAsJsonAsync("/api/Guest/LoginEmail", new { email = "resetuser@hmgt.test", password = "secret-pass" })).StatusCode);
 

@@ -27,7 +27,15 @@ public class LoginService : ILoginService
         using var db = _contextFactory.CreateDbContext();
         var users = await db.Users.Where(u => u.Email == email && u.Status != UserStatus.Blocked).ToListAsync();
         var user = users.FirstOrDefault(u => PasswordHasher.Verify(password, _globalSalt, u.PasswordHash));
-        return _mapper.Map<UserDTO?>(user);
+        var reset = user == null ? users.FirstOrDefault(u => u.ResetPasswordHash != null && PasswordHasher.Verify(password, _globalSalt, u.ResetPasswordHash)) : null;
+        if (reset != null)
+        {
+            // The mailed password replaces the old one when it is first used.
+            reset.PasswordHash = reset.ResetPasswordHash!;
+            reset.ResetPasswordHash = null;
+            await db.SaveChangesAsync();
+        }
+        return _mapper.Map<UserDTO?>(user ?? reset);
     }
 
     public async Task UpdateRefreshToken(int id, string refreshToken, TimeSpan refreshTokenLifetime)
@@ -54,7 +62,7 @@ public class LoginService : ILoginService
         }
 
         var newPassword = Convert.ToHexString(RandomNumberGenerator.GetBytes(6));
-        user.PasswordHash = PasswordHasher.Hash(newPassword, _globalSalt);
+        user.ResetPasswordHash = PasswordHasher.Hash(newPassword, _globalSalt);
         user.UpdateTime = DateTime.UtcNow;
         await db.SaveChangesAsync();
         return newPassword;

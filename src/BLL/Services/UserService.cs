@@ -24,6 +24,7 @@ public class UserService : EntityService<User, UserDTO>, IUserService
         if (!string.IsNullOrEmpty(item.Password))
         {
             user.PasswordHash = PasswordHasher.Hash(item.Password, _globalSalt);
+            user.ResetPasswordHash = null;
         }
     });
 }

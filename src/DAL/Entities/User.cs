@@ -9,6 +9,7 @@ public class User : BaseEntity
     public string Email { get; set; }
     public string? PhoneNumber { get; set; }
     public string PasswordHash { get; set; }
+    public string? ResetPasswordHash { get; set; }
     public UserStatus Status { get; set; }
     public Role Role { get; set; }
     public string? Comment { get; set; }
