@@ -22,5 +22,5 @@ public class EmployeeUpdateVM
     [StringLength(200)]
     public string? Comment { get; set; }
     [Required]
-    public Role Role = Role.Employee;
+    public Role Role { get; set; } = Role.Employee;
 }
