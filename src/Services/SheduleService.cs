@@ -55,6 +55,8 @@ internal class SheduleService : ISheduleService
     {
         DateTime firstDayOfMonth = DateTime.UtcNow;
         DateTime startDate = new DateTime(firstDayOfMonth.Year, firstDayOfMonth.Month, day);
+        if (startDate < firstDayOfMonth)
+            startDate = startDate.AddMonths(1);
 
         var tempName = Guid.NewGuid().ToString();
 

@@ -1,6 +1,8 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using MimeKit;
+using Quartz;
+using Quartz.Impl.Matchers;
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
@@ -82,13 +84,18 @@ public class MailAndScheduleTests(ApiFactory api)
     }
 
     [Fact]
-    public async Task Rent_reminder_mails_for_each_trigger_that_fires()
+    public async Task Rent_reminders_wait_for_days_1_5_and_7_and_mail_when_their_job_runs()
     {
+        var scheduler = api.Services.GetRequiredService<IScheduler>();
         await api.Services.GetRequiredService<ISheduleService>().SetRentReminder("reminded@hmgt.test", "Rent reminder", "<p>Rent is due</p>");
 
-        // Triggers on days 1, 5 and 7 of this month: those whose time has come fire (late ones as misfires).
-        var fired = new[] { 1, 5, 7 }.Count(day => day <= DateTime.Now.Day);
-        var mails = await MailsTo("reminded@hmgt.test", fired);
-        Assert.All(mails, m => Assert.Equal("Rent reminder", m.Subject));
+        // A day of this month that has passed waits for next month's.
+        var keys = (await scheduler.GetTriggerKeys(GroupMatcher<TriggerKey>.AnyGroup())).Where(k => k.Name.Contains("reminded@hmgt.test"));
+        var triggers = await Task.WhenAll(keys.Select(k => scheduler.GetTrigger(k)));
+        Assert.Equal([1, 5, 7], triggers.Select(t => t!.GetNextFireTimeUtc()!.Value.Day).Order());
+        Assert.All(triggers, t => Assert.True(t!.GetNextFireTimeUtc() > DateTimeOffset.UtcNow));
+
+        await scheduler.TriggerJob(triggers[0]!.JobKey);
+        Assert.Equal("Rent reminder", (await MailsTo("reminded@hmgt.test", 1)).Single().Subject);
     }
 }
