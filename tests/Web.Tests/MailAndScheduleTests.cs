@@ -39,20 +39,20 @@ public class MailAndScheduleTests(ApiFactory api)
     public async Task Reset_password_mails_a_new_password_that_replaces_the_old_one_once_used()
     {
         var admin = await api.Admin();
-        await ApiFactory.CreateUser(admin, "Tenant", "resetuser@hmgt.test");
+        await ApiFactory.CreateUser(admin, "Tenant", "r+1@hm.io");
         var guest = api.CreateClient();
 
-        Assert.Equal(HttpStatusCode.OK, (await guest.PostAsJsonAsync("/api/Guest/ResetPassword", new { email = "resetuser@hmgt.test" })).StatusCode);
-        var mail = (await MailsTo("resetuser@hmgt.test", 1)).Single();
+        Assert.Equal(HttpStatusCode.OK, (await guest.PostAsJsonAsync("/api/Guest/ResetPassword", new { email = "r+1@hm.io" })).StatusCode);
+        var mail = (await MailsTo("r+1@hm.io", 1)).Single();
         Assert.Equal("New password", mail.Subject);
         var newPassword = Regex.Match(mail.HtmlBody, "new password is - (\\w+)").Groups[1].Value;
-        await api.LoginAs("resetuser@hmgt.test", "secret-pass"); // the old password stands until the mailed one is used
-        await api.LoginAs("resetuser@hmgt.test", newPassword);
-        Assert.Equal(HttpStatusCode.BadRequest, (await guest.PostAsJsonAsync("/api/Guest/LoginEmail", new { email = "resetuser@hmgt.test", password = "secret-pass" })).StatusCode);
+        await api.LoginAs("r+1@hm.io", "secret-pass"); // the old password stands until the mailed one is used
+        await api.LoginAs("r+1@hm.io", newPassword);
+        Assert.Equal(HttpStatusCode.BadRequest, (await guest.PostAsJsonAsync("/api/Guest/LoginEmail", new { email = "r+1@hm.io", password = "secret-pass" })).StatusCode);
 
         var unknown = await guest.PostAsJsonAsync("/api/Guest/ResetPassword", new { email = "nobodyhere@hmgt.test" });
         Assert.Equal(102, (await unknown.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("code").GetInt32());
-        Assert.Equal(HttpStatusCode.BadRequest, (await guest.PostAsJsonAsync("/api/Guest/ResetPassword", new { email = "a@b.cd" })).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await guest.PostAsJsonAsync("/api/Guest/ResetPassword", new { email = "no address" })).StatusCode);
     }
 
     [Fact]

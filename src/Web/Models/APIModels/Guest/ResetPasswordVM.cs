@@ -5,6 +5,6 @@ namespace Web.Models.API.Guest;
 public class ResetPasswordVM
 {
     [Required]
-    [RegularExpression("[a-zA-Z0-9@-_-.]{10,50}")]
+    [RegularExpression("(?=.{0,50}$)[a-zA-Z0-9._%+-]+@[a-zA-Z0-9.-]+")]
     public string Email { get; set; } = null!;
 }
