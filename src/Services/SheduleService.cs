@@ -53,9 +53,9 @@ internal class SheduleService : ISheduleService
 
     private async Task SendFirstNotify(IJobDetail job, int day, string email)
     {
-        DateTime firstDayOfMonth = DateTime.UtcNow;
-        DateTime startDate = new DateTime(firstDayOfMonth.Year, firstDayOfMonth.Month, day);
-        if (startDate < firstDayOfMonth)
+        DateTime now = DateTime.UtcNow;
+        DateTime startDate = new DateTime(now.Year, now.Month, day);
+        if (startDate < now)
             startDate = startDate.AddMonths(1);
 
         var tempName = Guid.NewGuid().ToString();

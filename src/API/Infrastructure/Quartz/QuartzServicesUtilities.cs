@@ -15,7 +15,7 @@ public static class QuartzServicesUtilities
 
     public static void UseQuartz(this IServiceCollection services, params Type[] jobs)
     {
-        services.AddSingleton<IJobFactory, AtlanticJobFactory>();
+        services.AddSingleton<IJobFactory, ServiceProviderJobFactory>();
 
         // Register each supplied job as a service
         var jobDescriptions = jobs.Select(jobType => new ServiceDescriptor(jobType, jobType, ServiceLifetime.Singleton));

@@ -3,11 +3,11 @@ using Quartz.Spi;
 
 namespace API.Infrastructure.Quartz.Jobs;
 
-public class AtlanticJobFactory : IJobFactory
+public class ServiceProviderJobFactory : IJobFactory
 {
     private readonly IServiceProvider _serviceProvider;
 
-    public AtlanticJobFactory(IServiceProvider serviceProvider)
+    public ServiceProviderJobFactory(IServiceProvider serviceProvider)
     {
         _serviceProvider = serviceProvider;
     }
