@@ -20,8 +20,7 @@ public class FileService : IFileService
         }
 
         var relativePath = baseName + id.ToString();
-        var test = $"{_environment.ContentRootPath}/App_Data{relativePath}";
-        var uploads = Path.Combine(test);
+        var uploads = $"{_environment.ContentRootPath}/App_Data{relativePath}";
 
         if (!Directory.Exists(uploads))
         {
@@ -53,8 +52,7 @@ public class FileService : IFileService
     public List<string> GetFileNames(int id, string baseName)
     {
         var relativePath = baseName + id.ToString();
-        var test = $"{_environment.ContentRootPath}/App_Data{relativePath}";
-        var uploads = Path.Combine(test);
+        var uploads = $"{_environment.ContentRootPath}/App_Data{relativePath}";
 
         var files = new List<string>();
 
@@ -73,8 +71,7 @@ public class FileService : IFileService
 
     public async Task<string> CreateZipFile(int id, string baseName)
     {
-        var relativeFilesPath = $"{_environment.ContentRootPath}/App_Data/{baseName}/{id}";
-        var directoryPathFiles = Path.Combine(relativeFilesPath);
+        var directoryPathFiles = $"{_environment.ContentRootPath}/App_Data/{baseName}/{id}";
 
         if (!Directory.Exists(directoryPathFiles) || !Directory.GetFiles(directoryPathFiles).Any())
         {
