@@ -92,7 +92,7 @@ namespace API.Infrastructure
 
             CreateMap<FlatUpdateVM, FlatUpdateDTO>()
                 .ForMember(s => s.YearBuilt, dest => dest.MapFrom(r => r.YearBuilt.UnixSecondsToDateTime()))
-                .ForAllMembers(s => s.AllowNull()); ;
+                .ForAllMembers(s => s.AllowNull());
 
             // Flat Contract 
             CreateMap<FlatContractDTO, FlatContractVM>()
@@ -175,7 +175,7 @@ namespace API.Infrastructure
                 .ForMember(s => s.StartDate, dest => dest.MapFrom(r => r.StartDate.UnixSecondsToDateTime()))
                 .ForAllMembers(s => s.AllowNull());
 
-            // Invocie
+            // Invoice
             CreateMap<InvoiceDTO, InvoiceVM>()
                 .ForMember(s => s.CreateTime, dest => dest.MapFrom(r => TimeConverter.DateTimeToUnixSeconds(r.CreateTime)))
                 .ForMember(s => s.EndTime, dest => dest.MapFrom(r => TimeConverter.DateTimeToUnixSeconds(r.EndTime)))
